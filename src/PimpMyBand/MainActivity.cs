@@ -12,14 +12,12 @@ using System.Threading.Tasks;
 using Microsoft.Band;
 using Microsoft.Band.Personalization;
 using Microsoft.Band.Tiles;
-using Microsoft.Band.Notifications;
 using Android.Content.PM;
 using Android.Provider;
 using Android.Net;
 using Android.Database;
 using Android.Graphics.Drawables;
 using PimpMyBand.Cropper;
-using Microsoft.Band.Tiles.Pages;
 using PimpMyBand.ColorPicker;
 
 namespace PimpMyBand

@@ -1,17 +1,9 @@
 #pragma warning disable 1591
 
 namespace PimpMyBand {
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
-	public class Resource {
-		static Resource()
-		{
-			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
-		}
-		public static void UpdateIdValues()
-		{
-		}
+	public partial class Resource {
 		
-		public class Attribute {
+		public partial class Attribute {
 			
 			static Attribute()
 			{
@@ -22,7 +14,7 @@ namespace PimpMyBand {
 			}
 		}
 		
-		public class Drawable {
+		public partial class Drawable {
 			
 			// aapt resource value: 0x7f020000
 			public const int camera_crop_height = 2130837504;
@@ -35,9 +27,6 @@ namespace PimpMyBand {
 			
 			// aapt resource value: 0x7f020003
 			public const int ic_action_save = 2130837507;
-			
-			// aapt resource value: 0x7f020004
-			public const int ic_launcher = 2130837508;
 			
 			// aapt resource value: 0x7f020005
 			public const int indicator_autocrop = 2130837509;
@@ -56,17 +45,9 @@ namespace PimpMyBand {
 			
 			// aapt resource value: 0x7f02000a
 			public const int MyTheme = 2130837514;
-			
-			static Drawable()
-			{
-				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
-			}
-			
-			private Drawable() {
-			}
 		}
 		
-		public class Id {
+		public partial class Id {
 			
 			// aapt resource value: 0x7f06000a
 			public const int MyImage = 2131099658;
@@ -127,17 +108,9 @@ namespace PimpMyBand {
 			
 			// aapt resource value: 0x7f060003
 			public const int view = 2131099651;
-			
-			static Id()
-			{
-				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
-			}
-			
-			private Id() {
-			}
 		}
 		
-		public class Layout {
+		public partial class Layout {
 			
 			// aapt resource value: 0x7f030000
 			public const int CropImage = 2130903040;
@@ -145,36 +118,17 @@ namespace PimpMyBand {
 			// aapt resource value: 0x7f030001
 			public const int DialogColorPicker = 2130903041;
 			
-			// aapt resource value: 0x7f030002
-			public const int Main = 2130903042;
-			
 			// aapt resource value: 0x7f030003
 			public const int TextViewTheme = 2130903043;
-			
-			static Layout()
-			{
-				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
-			}
-			
-			private Layout() {
-			}
 		}
 		
-		public class Menu {
+		public partial class Menu {
 			
 			// aapt resource value: 0x7f050000
 			public const int MainActivityActions = 2131034112;
-			
-			static Menu()
-			{
-				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
-			}
-			
-			private Menu() {
-			}
 		}
 		
-		public class String {
+		public partial class String {
 			
 			// aapt resource value: 0x7f040001
 			public const int ApplicationName = 2130968577;
@@ -205,14 +159,6 @@ namespace PimpMyBand {
 			
 			// aapt resource value: 0x7f040009
 			public const int ok_button_text = 2130968585;
-			
-			static String()
-			{
-				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
-			}
-			
-			private String() {
-			}
 		}
 	}
 }
