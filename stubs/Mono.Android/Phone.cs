@@ -151,7 +151,7 @@ namespace Android
 
 		internal static string Describe(Dialog dialog)
 		{
-			var text = new StringBuilder("[dialog] " + string.Join(": ", new[] { dialog.Title, dialog.Message }.Where(s => s != null)) + "\n");
+			var text = new StringBuilder("[dialog] " + string.Join(": ", new[] { dialog.Title ?? dialog.GetType().Name, dialog.Message }.Where(s => s != null)) + "\n");
 			foreach (var view in dialog.Content?.All() ?? Enumerable.Empty<View>())
 				if (view.IdName != null) text.Append("  " + Describe(view) + "\n");
 			for (int i = 0; i < (dialog.Items?.Count ?? 0); i++)
