@@ -179,8 +179,8 @@ namespace Android
 		{
 			var runs = new List<(int from, int color)>();
 			for (int x = 0; x < bitmap.Width && runs.Count <= 4; x++)
-				if (runs.Count == 0 || runs[^1].color != bitmap.GetPixel(x, bitmap.Height / 2))
-					runs.Add((x, bitmap.GetPixel(x, bitmap.Height / 2)));
+				if (bitmap.GetPixel(x, bitmap.Height / 2) is var color && (runs.Count == 0 || runs[^1].color != color))
+					runs.Add((x, color));
 			var colors = runs.Count > 4 ? "" : ": " + string.Join(", ", runs.Select((r, i) =>
 				$"{r.from}-{(i + 1 < runs.Count ? runs[i + 1].from : bitmap.Width) - 1} {new Color(r.color)}"));
 			return $"[{bitmap.Width}x{bitmap.Height}{colors}]";
