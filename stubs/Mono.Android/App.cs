@@ -107,9 +107,13 @@ namespace Android.Content.Res
 		internal int Id(string name, string kind = "Id") =>
 			(int)(designer.GetNestedType(kind).GetField(name)?.GetRawConstantValue() ?? throw new NotFoundException(kind + " " + name));
 
-		public string GetString(int id) => XElement.Load(Path.Combine(folder, "values", "strings.xml"))
-			.Elements("string").FirstOrDefault(e => Names("String", id).Contains((string)e.Attribute("name")))?.Value
-			?? throw new NotFoundException($"String resource ID #0x{id:x}");
+		public string GetString(int id)
+		{
+			var names = Names("String", id).ToList();
+			return XElement.Load(Path.Combine(folder, "values", "strings.xml")).Elements("string")
+				.FirstOrDefault(e => names.Contains((string)e.Attribute("name")))?.Value
+				?? throw new NotFoundException($"String resource ID #0x{id:x}");
+		}
 
 		internal string Attribute(XElement element, string name)
 		{
