@@ -234,7 +234,8 @@ namespace PimpMyBand
             ProgressDialog mDialog = ProgressDialog.Show(this, "Please wait...", "Loading data from your Band...", true);
             bool Error = false;
             // An existing connection is reused; a new client is created only for the first paired
-            // band, and it is stored only when the connect result is Ok.
+            // band, and it is stored only when the connect result is Ok; else it is released and
+            // the error falls back as below.
             if (!(BandModel.Instance.Connected))
             {
                 try
@@ -248,6 +249,19 @@ namespace PimpMyBand
                         if (connectionResult == (ConnectionResult.Ok))
                         {
                             BandModel.Instance.Client = mNewClient;
+                        }
+                        else
+                        {
+                            await mNewClient.DisconnectTaskAsync();
+                            Error = true;
+                            var builder = new AlertDialog.Builder(this);
+                            builder.SetPositiveButton(Resource.String.ok, (dialog, args) =>
+                            {
+                                ((Dialog)dialog).Dismiss();
+                            });
+                            builder.SetTitle("Pimp my Band");
+                            builder.SetMessage("I can't find your Band. Please make sure your Band is nearby and paired to your phone.");
+                            builder.Show();
                         }
                     }
                     else

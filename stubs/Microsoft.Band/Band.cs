@@ -1,5 +1,5 @@
 // Stand-in for the Microsoft Band SDK and for the band itself, a device. The band is the folder
-// named by the environment variable BAND_DIR: metile.png is its Me tile, theme.txt its theme
+// named by the environment variable BAND_DIR, out of range while that folder is missing: metile.png is its Me tile, theme.txt its theme
 // (six #AARRGGBB lines: base, highlight, lowlight, secondary text, high contrast, muted). Each
 // operation prints one "[band] ..." line.
 using System;
@@ -29,11 +29,11 @@ namespace Microsoft.Band
 	{
 		public static BandClientManager Instance { get; } = new BandClientManager();
 
-		/// <summary>One band when BAND_DIR names a folder, else none.</summary>
+		/// <summary>One band when BAND_DIR is set, else none.</summary>
 		public IBandInfo[] GetPairedBands()
 		{
 			var folder = Environment.GetEnvironmentVariable("BAND_DIR");
-			var bands = Directory.Exists(folder) ? new IBandInfo[] { new BandInfo(folder) } : new IBandInfo[0];
+			var bands = !string.IsNullOrEmpty(folder) ? new IBandInfo[] { new BandInfo(folder) } : new IBandInfo[0];
 			Console.WriteLine($"[band] {bands.Length} paired band(s)");
 			return bands;
 		}

@@ -69,12 +69,14 @@ namespace PimpMyBand.Tests
         }
 
         [Theory]
-        [InlineData(false, "I can't find your Band.")]
-        [InlineData(true, "An error occurred during the process.")]
-        public void UnreadableBandFallsBackToTheSample(bool band, string message)
+        [InlineData("unpaired", "I can't find your Band.")]
+        [InlineData("out of range", "I can't find your Band.")]
+        [InlineData("paired", "An error occurred during the process.")]
+        public void UnreadableBandFallsBackToTheSample(string band, string message)
         {
             File.Delete(Path.Combine(Band, "metile.png"));
-            Start(band: band);
+            if (band == "out of range") Directory.Delete(Band, true);
+            Start(band: band != "unpaired");
             Assert.Contains("[dialog] Pimp my Band: " + message, output.ToString());
             Assert.Equal(Violet, Strip);
         }
