@@ -383,7 +383,7 @@ namespace PimpMyBand
 
         private void OnChooseWallpaperClick(object sender, EventArgs e)
         {
-            Intent intent = new Intent(Intent.ActionPick, MediaStore.Images.Media.InternalContentUri);
+            Intent intent = new Intent(Intent.ActionPick, MediaStore.Images.Media.ExternalContentUri);
             StartActivityForResult(intent, CHOOSE_PHOTO);
 
         }
@@ -439,7 +439,9 @@ namespace PimpMyBand
             ICursor cursor = (ICursor)loader.LoadInBackground();
             int column_index = cursor.GetColumnIndexOrThrow("_data");
             cursor.MoveToFirst();
-            return cursor.GetString(column_index);
+            string path = cursor.GetString(column_index);
+            cursor.Close();
+            return path;
         }
 
         /// <summary>

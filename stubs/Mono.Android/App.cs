@@ -208,7 +208,7 @@ namespace Android.Provider
 
 		internal static Net.Uri Add(string path)
 		{
-			var uri = $"{Images.Media.InternalContentUri}/{Files.Count + 1}";
+			var uri = $"{Images.Media.ExternalContentUri}/{Files.Count + 1}";
 			Files[uri] = path;
 			return Net.Uri.Parse(uri);
 		}
@@ -217,7 +217,7 @@ namespace Android.Provider
 		{
 			public static class Media
 			{
-				public static Net.Uri InternalContentUri { get; } = Net.Uri.Parse("content://media/internal/images/media");
+				public static Net.Uri ExternalContentUri { get; } = Net.Uri.Parse("content://media/external/images/media");
 			}
 		}
 	}
@@ -230,6 +230,7 @@ namespace Android.Database
 		int GetColumnIndexOrThrow(string columnName);
 		bool MoveToFirst();
 		string GetString(int columnIndex);
+		void Close();
 	}
 
 	/// <summary>One row, or none.</summary>
@@ -245,6 +246,8 @@ namespace Android.Database
 		public bool MoveToFirst() => row != null;
 
 		public string GetString(int columnIndex) => row[columnIndex];
+
+		public void Close() { }
 	}
 }
 
@@ -298,7 +301,7 @@ namespace Android.App
 		public void StartActivityForResult(Intent intent, int requestCode)
 		{
 			if (intent.Action == Intent.ActionPick)
-				Phone.AwaitPick(this, requestCode);
+				Phone.AwaitPick(this, requestCode, intent.Data);
 			else
 				Phone.Launch((Activity)Activator.CreateInstance(intent.Component), intent, this, requestCode);
 		}

@@ -21,7 +21,7 @@ namespace Android
 	{
 		static readonly List<Activity> activities = new List<Activity>();
 		internal static readonly List<Dialog> Dialogs = new List<Dialog>();
-		static (Activity caller, int requestCode)? pick;
+		static (Activity caller, int requestCode, Net.Uri media)? pick;
 
 		static Activity Top => activities.LastOrDefault() ?? throw new InvalidOperationException("no activity is running");
 		static Dialog TopDialog => Dialogs.LastOrDefault() ?? throw new InvalidOperationException("no dialog is shown");
@@ -51,17 +51,19 @@ namespace Android
 			activity.Destroy();
 		}
 
-		internal static void AwaitPick(Activity caller, int requestCode)
+		internal static void AwaitPick(Activity caller, int requestCode, Net.Uri media)
 		{
-			pick = (caller, requestCode);
+			pick = (caller, requestCode, media);
 			Console.WriteLine("[gallery] pick a photo");
 		}
 
-		/// <summary>Picks FILE in the gallery, or cancels the pick when it is null.</summary>
+		/// <summary>Picks FILE, a photo on external storage, in the gallery, or cancels the pick when it is null.</summary>
 		public static void Pick(string file)
 		{
-			var (caller, requestCode) = pick ?? throw new InvalidOperationException("the gallery is not open");
+			var (caller, requestCode, media) = pick ?? throw new InvalidOperationException("the gallery is not open");
 			if (file != null && !File.Exists(file)) throw new FileNotFoundException("no such photo", file);
+			if (file != null && media.ToString() != Provider.MediaStore.Images.Media.ExternalContentUri.ToString())
+				throw new FileNotFoundException("the gallery lists " + media + " only", file);
 			pick = null;
 			if (file == null)
 				caller.ActivityResult(requestCode, Result.Canceled, null);
