@@ -188,7 +188,7 @@ namespace PimpMyBand
                 // to the web page otherwise.
                 StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse("twitter://user?screen_name=DalroRia")));
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://twitter.com/DalroRia")));
             }
@@ -211,7 +211,7 @@ namespace PimpMyBand
                     {
                         StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse("market://details?id=com.microsoft.kapp")));
                     }
-                    catch (ActivityNotFoundException e)
+                    catch (ActivityNotFoundException)
                     {
                         StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://play.google.com/store/apps/details?id=com.microsoft.kapp")));
                     }
@@ -236,17 +236,16 @@ namespace PimpMyBand
             // An existing connection is reused; a new client is created only for the first paired
             // band, and it is stored only when the connect result is Ok; else it is released and
             // the error falls back as below.
-            if (!(BandModel.Instance.Connected))
+            if (!BandModel.Instance.Connected)
             {
                 try
                 {
-                    var pairedBands = Microsoft.Band.BandClientManager.Instance.GetPairedBands();
+                    var pairedBands = BandClientManager.Instance.GetPairedBands();
                     if (pairedBands.Length > 0)
                     {
-                        var mNewClient = Microsoft.Band.BandClientManager.Instance.Create(this, pairedBands[0]);
-                        var mResult = await mNewClient.ConnectTaskAsync();
-                        Microsoft.Band.ConnectionResult connectionResult = mResult;
-                        if (connectionResult == (ConnectionResult.Ok))
+                        var mNewClient = BandClientManager.Instance.Create(this, pairedBands[0]);
+                        var connectionResult = await mNewClient.ConnectTaskAsync();
+                        if (connectionResult == ConnectionResult.Ok)
                         {
                             BandModel.Instance.Client = mNewClient;
                         }
@@ -292,7 +291,7 @@ namespace PimpMyBand
             }
             // Reading the tile and theme is skipped when connecting failed, so the fallback below
             // replaces them instead of leaving stale values.
-            if (refresh && !(Error))
+            if (refresh && !Error)
             {
                 try
                 {
@@ -319,7 +318,7 @@ namespace PimpMyBand
             // When the band could not be reached or read during a refresh, the preview falls back
             // to the bundled sample tile and the violet theme, and both the original and chosen
             // values are reset to them.
-            if (Error == true && refresh == true)
+            if (Error && refresh)
             {
                 originalBandTile = await BitmapFactory.DecodeResourceAsync(Resources, Resource.Drawable.sample_tile_icon);
                 originalBandTheme = BandTheme.VioletTheme;
@@ -415,8 +414,7 @@ namespace PimpMyBand
             {
                 if (resultCode == Result.Ok)
                 {
-                    var extras = data;
-                    var bitmap = extras.GetParcelableExtra("data") as Bitmap;
+                    var bitmap = data.GetParcelableExtra("data") as Bitmap;
                     if (bitmap != null)
                     {
                         // The cropped bitmap only matches the aspect ratio, so it is scaled to the
@@ -473,7 +471,7 @@ namespace PimpMyBand
             // The preview is a 768x298 mockup of the band screen. The tile is drawn into a 310x102
             // window starting at (228,111), over a black frame 3 px larger on each side, with a
             // strip in the theme's base color to its right and the message overlay on top.
-            Bitmap mBandBackground = Android.Graphics.Bitmap.CreateBitmap(768, 298, Android.Graphics.Bitmap.Config.Argb8888);
+            Bitmap mBandBackground = Bitmap.CreateBitmap(768, 298, Bitmap.Config.Argb8888);
             Paint mPaintBlack = new Paint();
             mPaintBlack.SetARGB(255, 0, 0, 0);
             mPaintBlack.SetStyle(Paint.Style.Fill);
@@ -545,9 +543,9 @@ namespace PimpMyBand
                     BandModel.Instance.Client.DisconnectTaskAsync();
                 }
             }
-            catch (System.Exception ex)
+            catch (Exception ex)
             {
-                System.Console.WriteLine("Error disconnecting: " + ex);
+                Console.WriteLine("Error disconnecting: " + ex);
             }
             finally
             {
