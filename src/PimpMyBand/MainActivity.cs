@@ -131,11 +131,11 @@ namespace PimpMyBand
                         // The band's Me tile is 310x102, so the chosen image is copied into a
                         // bitmap of exactly that size before upload; only the top-left 310x102
                         // region of the source is used, unscaled.
-                        Bitmap scaledTile = Bitmap.CreateBitmap(310, 102, Bitmap.Config.Argb8888);
-                        Canvas mTempBandTile = new Canvas(scaledTile);
+                        Bitmap uploadTile = Bitmap.CreateBitmap(310, 102, Bitmap.Config.Argb8888);
+                        Canvas mUploadCanvas = new Canvas(uploadTile);
 
-                        mTempBandTile.DrawBitmap(choosedBandTile, new Rect(0, 0, 310, 102), new Rect(0, 0, 310, 102), null);
-                        await BandModel.Instance.Client.PersonalizationManager.SetMeTileImageTaskAsync(scaledTile);
+                        mUploadCanvas.DrawBitmap(choosedBandTile, new Rect(0, 0, 310, 102), new Rect(0, 0, 310, 102), null);
+                        await BandModel.Instance.Client.PersonalizationManager.SetMeTileImageTaskAsync(uploadTile);
                     }
                     var builder = new AlertDialog.Builder(this);
                     builder.SetPositiveButton(Resource.String.ok, (dialog, args) =>
@@ -351,12 +351,12 @@ namespace PimpMyBand
                 BandTheme palette = ColorUtilities.GeneratePalette(ColorUtilities.GetDominantColor(choosedBandTile));
                 // Before any custom color has been picked, the custom entry shows the violet
                 // theme.
-                BandTheme custombandtheme = (customBandTheme != null ? customBandTheme : BandTheme.VioletTheme);
+                BandTheme customTheme = customBandTheme ?? BandTheme.VioletTheme;
                 var items = new ThemeOption[]
 				    {
 					    new ThemeOption(Resource.String.theme_default, DrawTheme(originalBandTheme), originalBandTheme),
 					    new ThemeOption(Resource.String.theme_computed, DrawTheme(palette), palette),
-					    new ThemeOption(Resource.String.theme_custom, DrawTheme(custombandtheme), custombandtheme)
+					    new ThemeOption(Resource.String.theme_custom, DrawTheme(customTheme), customTheme)
 				    };
 			    // Item 0, the band's original theme, is preselected each time the dialog opens.
 			    mBuilder.SetSingleChoiceItems(new ThemesAdapter(this, items), 0, async (dialog, args) =>
@@ -465,8 +465,8 @@ namespace PimpMyBand
                 theme = BandTheme.VioletTheme;
             }
 
-            Bitmap mBandTile = await BitmapFactory.DecodeResourceAsync(Resources, Resource.Drawable.sample_icon_default);
-            Bitmap mSmallTile = await BitmapFactory.DecodeResourceAsync(Resources, Resource.Drawable.sample_message_image);
+            Bitmap mBandScreen = await BitmapFactory.DecodeResourceAsync(Resources, Resource.Drawable.sample_icon_default);
+            Bitmap mMessageImage = await BitmapFactory.DecodeResourceAsync(Resources, Resource.Drawable.sample_message_image);
 
             // The preview is a 768x298 mockup of the band screen. The tile is drawn into a 310x102
             // window starting at (228,111), over a black frame 3 px larger on each side, with a
@@ -480,13 +480,13 @@ namespace PimpMyBand
             mPaintBaseColor.SetARGB(theme.BaseColor.A, theme.BaseColor.R, theme.BaseColor.G, theme.BaseColor.B);
             mPaintBaseColor.SetStyle(Paint.Style.Fill);
 
-            Canvas mCanText = new Android.Graphics.Canvas(mBandBackground);
+            Canvas mCanvasPreview = new Canvas(mBandBackground);
 
-            mCanText.DrawBitmap(Bitmap.CreateBitmap(mBandTile), new Rect(0, 0, 768, 298), new Rect(0, 0, 768, 298), null);
-            mCanText.DrawRect(225, 108, 555, 216, mPaintBlack);
-            mCanText.DrawBitmap(tile, new Rect(0, 0, 310, 102), new Rect(228, 111, 538, 213), null);
-            mCanText.DrawRect(541, 111, 552, 213, mPaintBaseColor);
-            mCanText.DrawBitmap(mSmallTile, new Rect(0, 0, 310, 102), new Rect(228, 111, 538, 213), null);
+            mCanvasPreview.DrawBitmap(mBandScreen, new Rect(0, 0, 768, 298), new Rect(0, 0, 768, 298), null);
+            mCanvasPreview.DrawRect(225, 108, 555, 216, mPaintBlack);
+            mCanvasPreview.DrawBitmap(tile, new Rect(0, 0, 310, 102), new Rect(228, 111, 538, 213), null);
+            mCanvasPreview.DrawRect(541, 111, 552, 213, mPaintBaseColor);
+            mCanvasPreview.DrawBitmap(mMessageImage, new Rect(0, 0, 310, 102), new Rect(228, 111, 538, 213), null);
             mImageMyBand.SetImageBitmap(mBandBackground);
 
             // The button swatch uses the chosen theme rather than the theme argument, so it shows
