@@ -10,11 +10,11 @@ namespace PimpMyBand
 		/// Name is a string resource id, which the adapter passes to SetText.
 		/// </summary>
 		public ThemeOption (int name,
-		                    BitmapDrawable bitmap,
+		                    BitmapDrawable thumbnail,
 		                    BandTheme theme)
 		{
 			Name = name;
-			Thumbnail = bitmap;
+			Thumbnail = thumbnail;
 			Theme = theme;
 		}
 
